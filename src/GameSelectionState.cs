@@ -271,10 +271,12 @@ namespace Deception
         {
             // Blending with destination alpha and additive output controls how the menu and the
             // pulsing overlay combine with what is already drawn.
-            graphics.GraphicsDevice.RenderState.AlphaBlendEnable = true;
-            graphics.GraphicsDevice.RenderState.SourceBlend = Blend.DestinationAlpha;
-            graphics.GraphicsDevice.RenderState.DestinationBlend = Blend.One;
-            graphics.GraphicsDevice.RenderState.BlendFunction = BlendFunction.Add;
+            graphics.GraphicsDevice.BlendState = new BlendState
+            {
+                ColorSourceBlend = Blend.DestinationAlpha, AlphaSourceBlend = Blend.DestinationAlpha,
+                ColorDestinationBlend = Blend.One, AlphaDestinationBlend = Blend.One,
+                ColorBlendFunction = BlendFunction.Add, AlphaBlendFunction = BlendFunction.Add
+            };
             spriteBatch.Draw(selectionScreen, selectionRectangle, Color.White);
             if (turnUpOpacity)
             {

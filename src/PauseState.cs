@@ -166,10 +166,12 @@ namespace Deception
         public void Draw(GameTime gameTime, SpriteBatch spriteBatch, GraphicsDeviceManager graphics)
         {
             //Set customized blending
-            graphics.GraphicsDevice.RenderState.AlphaBlendEnable = true;
-            graphics.GraphicsDevice.RenderState.SourceBlend = Blend.DestinationAlpha;
-            graphics.GraphicsDevice.RenderState.DestinationBlend = Blend.One;
-            graphics.GraphicsDevice.RenderState.BlendFunction = BlendFunction.Add;
+            graphics.GraphicsDevice.BlendState = new BlendState
+            {
+                ColorSourceBlend = Blend.DestinationAlpha, AlphaSourceBlend = Blend.DestinationAlpha,
+                ColorDestinationBlend = Blend.One, AlphaDestinationBlend = Blend.One,
+                ColorBlendFunction = BlendFunction.Add, AlphaBlendFunction = BlendFunction.Add
+            };
 
 
             spriteBatch.Draw(pauseScreen, pauseRectangle, Color.White);
