@@ -169,6 +169,11 @@ namespace Deception
                     maxAngle -= MathHelper.TwoPi;
                 }
 
+                if (maxAngle < 0)
+                {
+                    maxAngle += MathHelper.TwoPi;
+                }
+
                 minAngle = rotation - (HalfBeamWidth) - (MathHelper.PiOver2);
 
                 if (minAngle < 0)

@@ -660,6 +660,8 @@ namespace Deception
             readyToEndLevel = false;
             tieGameFlag = false;
             timeRemaining = defaultTime;
+            aiMemBoostOne = false;
+            aiMemBoostTwo = false;
 
             // Adding this line for consistency's sake.
             for (int i = 0; i < this.spriteCountPerBin.Count; i++)
