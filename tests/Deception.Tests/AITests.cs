@@ -22,7 +22,7 @@ namespace Deception.Tests
                 }
                 Assert.True(crystal.IsDead);
                 Assert.True(computer.PointsAvailable >= 20);
-                Assert.Equal(0, game.Level.PlayerList[0].PointsAvailable);
+                Assert.True(game.Level.PlayerList[0].PointsAvailable < 20);
             }
         }
 

@@ -45,6 +45,12 @@ namespace Deception.Tests
                 Assert.Equal(MathHelper.PiOver2, me.GetRotation(), 2);
                 game.Steps(200);
                 Assert.InRange(me.GetPosition().X, 1150, 1243);
+
+                // Into the top-left corner, where no crystal spawns.
+                VirtualPads.SetStick(1, -1, 1);
+                game.Steps(200);
+                Assert.InRange(me.GetPosition().X, 37, 80);
+                Assert.InRange(me.GetPosition().Y, 37, 80);
                 VirtualPads.SetStick(1, 0, 0);
 
                 Vector2 at = me.GetPosition();
@@ -101,12 +107,14 @@ namespace Deception.Tests
 
                 computer.PointsAvailable = 14;
                 decoy.Position = decoy.TargetPosition = computer.GetPosition();
-                int before = binTotal(game.Level);
                 game.Step();
 
                 Assert.True(computer.IsFrozen);
                 Assert.Equal(0, computer.PointsAvailable);
-                Assert.InRange(binTotal(game.Level) - before, 14 - 5, 14 - 5 + 1);
+                Assert.DoesNotContain(decoy, sprites(game.Level));
+                List<Sprite> burst = sprites(game.Level).Where(s => s.IsLegit && s.TargetPosition != s.Position).ToList();
+                Assert.Equal(14, burst.Sum(s => s.PointValue));
+                Assert.All(burst, s => Assert.InRange(Vector2.Distance(s.TargetPosition, computer.GetPosition()), 40, 110));
                 float rotation = computer.GetRotation();
                 game.Step();
                 Assert.NotEqual(rotation, computer.GetRotation());
