@@ -55,29 +55,27 @@ namespace Deception.Tests
 
                 Vector2 at = me.GetPosition();
                 me.PointsAvailable = 0;
+                // A crystal right after one that leaves the level waits a frame, so each pickup
+                // gets a few.
                 game.Level.addSmallSprite(at.X, at.Y);
-                game.Step();
+                game.Steps(3);
                 Assert.Equal(1, me.PointsAvailable);
                 game.Level.addMediumSprite(at.X, at.Y);
-                game.Step();
+                game.Steps(3);
                 Assert.Equal(6, me.PointsAvailable);
                 Assert.EndsWith("player1bright", look(me));
                 game.Level.addMediumSprite(at.X, at.Y);
                 game.Level.addMediumSprite(at.X, at.Y);
-                game.Step();
-                game.Step();
+                game.Steps(4);
                 Assert.Equal(16, me.PointsAvailable);
-                game.Step();
                 Assert.EndsWith("player1brighter", look(me));
                 game.Level.addLargeSprite(at.X, at.Y);
                 game.Level.addLargeSprite(at.X, at.Y);
-                game.Step();
-                game.Step();
+                game.Steps(4);
                 Assert.Equal(56, me.PointsAvailable);
                 game.Level.addLargeSprite(at.X, at.Y);
-                game.Step();
+                game.Steps(3);
                 Assert.Equal(76, me.PointsAvailable);
-                game.Step();
                 Assert.EndsWith("player1brightest", look(me));
             }
         }
@@ -107,7 +105,7 @@ namespace Deception.Tests
 
                 computer.PointsAvailable = 14;
                 decoy.Position = decoy.TargetPosition = computer.GetPosition();
-                game.Step();
+                game.Steps(2);
 
                 Assert.True(computer.IsFrozen);
                 Assert.Equal(0, computer.PointsAvailable);
