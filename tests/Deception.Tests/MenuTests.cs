@@ -113,6 +113,7 @@ namespace Deception.Tests
                 game.Tap(2, "A");
                 Assert.Equal(PlayerIndex.Two, controllerScreen(game).PlayerOneController);
                 Assert.Equal(PlayerIndex.One, controllerScreen(game).PlayerTwoController);
+                Assert.Equal(new Vector2(423, 595), GameDriver.Private<Vector2>(controllerScreen(game), typeof(InstructionState), "playerOneReadyLocation"));
                 game.Steps(30);
                 Assert.Equal("Instructions", game.State);
 
