@@ -158,7 +158,7 @@ namespace Deception
                 if (reachedDestinationFlag)
                 {
                     //Find the bin with the most amount of sprites
-                    int max = -1;
+                    int max = int.MinValue;
                     int maxIndex = -1;
                     for (int i = 0; i < level.LevelLocationBins.Count; i++)
                     {

@@ -200,6 +200,10 @@ namespace Deception
                         // Play sound effect on movement
                         selectSound.Play(0.15f, 0, 0);
                     }
+                    else
+                    {
+                        dPadLatchDown = false;
+                    }
                 }
             }
 
@@ -238,6 +242,10 @@ namespace Deception
 
                         runningTime = TimeSpan.Zero;
                         selectSound.Play(0.15f, 0, 0);
+                    }
+                    else
+                    {
+                        dPadLatchUp = false;
                     }
                 }
             }

@@ -563,6 +563,7 @@ namespace Deception
                 if (currSprite.IsDead)
                 {
                     allSprites.RemoveAt(i);
+                    i--;
                     this.spriteCountPerBin[currSprite.LevelBin] = this.spriteCountPerBin[currSprite.LevelBin] - currSprite.PointValue;
                 }
             }

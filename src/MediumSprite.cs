@@ -63,16 +63,15 @@ namespace Deception
             Rectangle collisionBox;
             collisionBox = new Rectangle();
 
-            // Shifts from the sprite's centre to its top-left; the box is then half the image in
-            // each direction, covering only the top-left quarter, so a 64x64 frame at (100,100)
-            // gives (68,68, 32x32).
+            // Shifts from the sprite's centre to its top-left; the box is then the whole image,
+            // so a 64x64 frame at (100,100) gives (68,68, 64x64).
             Vector2 newOriginPosistion = new Vector2(pos.X - (imageBox.Width/2),
                 pos.Y - (imageBox.Height/2));
 
             collisionBox.X = (int) newOriginPosistion.X;
             collisionBox.Y = (int) newOriginPosistion.Y;
-            collisionBox.Width = imageBox.Width/2;
-            collisionBox.Height = imageBox.Height/2;
+            collisionBox.Width = imageBox.Width;
+            collisionBox.Height = imageBox.Height;
 
             return collisionBox;
         }

@@ -403,11 +403,11 @@ namespace Deception
             float rotDifference = desiredAngle - mrot;
 
             //Make sure we use the shortest change (45 instead of 315)
-            if (rotDifference > Math.PI)
+            while (rotDifference > Math.PI)
             {
                 rotDifference -= MathHelper.TwoPi;
             }
-            else if (rotDifference < -Math.PI)
+            while (rotDifference < -Math.PI)
             {
                 rotDifference = MathHelper.TwoPi + rotDifference;
             }

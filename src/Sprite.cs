@@ -78,7 +78,7 @@ namespace Deception
             // Drawing around Origin centres the frame on position, which is why collision boxes
             // offset by half the image size.
             spriteBatch.Draw(Animation.Texture, position, frameAnimation, Color.White, rotation, Origin, 1.0f, spriteEffects,
-                0.0f );
+                depth );
         }
     }
     /// <summary>

@@ -23,7 +23,7 @@ namespace Deception
             : base(level, x, y)
         {
             PointValue = POINT_VALUE;
-            LossValue = 0;
+            LossValue = LOSS_VALUE;
             VibeStrength = VIBE_STRENGTH;
             // Level advances one tick per Update call.
             FreezeTime = TIME_FROZEN; // in game ticks
@@ -51,16 +51,15 @@ namespace Deception
         /// <returns>A rectangle around the center of the sprite</returns>
         protected override Rectangle createBoundingRect(Vector2 pos, Rectangle imageBox)
         {
-            // The box starts at the image's top-left corner and is half its width and height, so
-            // it covers the upper-left quarter. A 64x64 image at (100, 100) gives (68, 68, 32,
-            // 32).
+            // The box starts at the image's top-left corner and is its full width and height. A
+            // 64x64 image at (100, 100) gives (68, 68, 64, 64).
             Rectangle boundingRect = new Rectangle();
             Vector2 topLeft = new Vector2(pos.X - imageBox.Width / 2, pos.Y - imageBox.Height / 2);
  
             boundingRect.X = (int) topLeft.X;
             boundingRect.Y = (int) topLeft.Y;
-            boundingRect.Width = imageBox.Width / 2;
-            boundingRect.Height = imageBox.Height / 2;           
+            boundingRect.Width = imageBox.Width;
+            boundingRect.Height = imageBox.Height;           
  
             return boundingRect;
         }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Xna.Framework;
 using Xunit;
 
 namespace Deception.Tests
@@ -23,6 +24,21 @@ namespace Deception.Tests
                 Assert.True(crystal.IsDead);
                 Assert.True(computer.PointsAvailable >= 20);
                 Assert.True(game.Level.PlayerList[0].PointsAvailable < 20);
+
+                // Decoys remembered in every quarter: it still heads for the least remembered.
+                crystal = new LargeSprite(game.Level, 1100, 150);
+                game.Level.addLargeSprite(crystal);
+                List<int> memory = GameDriver.Private<List<int>>(computer, typeof(AIPlayer), "decoyMemory");
+                for (int bin = 0; bin < memory.Count; bin++)
+                {
+                    memory[bin] = bin == crystal.LevelBin ? 5000 : 10000;
+                }
+                for (int frame = 0; frame < 1200 && !crystal.IsDead; frame++)
+                {
+                    game.Step();
+                }
+                Assert.True(crystal.IsDead);
+                Assert.InRange(Vector2.Distance(computer.GetPosition(), crystal.Position), 0, 50);
             }
         }
 

@@ -55,8 +55,6 @@ namespace Deception.Tests
 
                 Vector2 at = me.GetPosition();
                 me.PointsAvailable = 0;
-                // A crystal right after one that leaves the level waits a frame, so each pickup
-                // gets a few.
                 game.Level.addSmallSprite(at.X, at.Y);
                 game.Steps(3);
                 Assert.Equal(1, me.PointsAvailable);
@@ -77,6 +75,15 @@ namespace Deception.Tests
                 game.Steps(3);
                 Assert.Equal(76, me.PointsAvailable);
                 Assert.EndsWith("player1brightest", look(me));
+
+                // Up and to the left of the player, facing that way, only a crystal's lower-right
+                // part touches it.
+                game.Level.addSmallSprite(at.X - 26, at.Y - 26);
+                game.Steps(3);
+                Assert.Equal(77, me.PointsAvailable);
+                game.Level.addMediumSprite(at.X - 26, at.Y - 26);
+                game.Steps(3);
+                Assert.Equal(82, me.PointsAvailable);
             }
         }
 

@@ -41,13 +41,17 @@ namespace Deception.Tests
                 Assert.Equal("TitleSelection", game.State);
                 Assert.Equal(GameSelectionState.GameSelectionMode.ONEPLAYER, menu(game).PlayerSelection);
 
+                // A D-pad press against either end of the list leaves no move behind it.
+                game.Tap(2, "Up");
                 VirtualPads.SetStick(3, 0, -1);
                 game.Step();
                 VirtualPads.SetStick(3, 0, 0);
                 game.Step();
                 Assert.Equal(GameSelectionState.GameSelectionMode.EXIT, menu(game).PlayerSelection);
 
+                game.Tap(2, "Down");
                 game.Tap(4, "Up");
+                game.Step();
                 Assert.Equal(GameSelectionState.GameSelectionMode.ONEPLAYER, menu(game).PlayerSelection);
             }
         }
