@@ -188,19 +188,16 @@ namespace Deception
                             }
                         }
 
-                        // Check if the dpad already selected something and set the respective latch as false
-                        if (dPadLatchDown)
-                        {
-                            dPadLatchDown = false;
-                        }
-
                         // Restarting the timer makes the repeat delay count from the latest move.
                         runningTime = TimeSpan.Zero;
 
                         // Play sound effect on movement
                         selectSound.Play(0.15f, 0, 0);
                     }
-                    else
+
+                    // A D-pad release is used up whether or not the list end let the highlight
+                    // move, so set the respective latch as false
+                    if (dPadLatchDown)
                     {
                         dPadLatchDown = false;
                     }
@@ -234,16 +231,13 @@ namespace Deception
                             }
                         }
 
-                        // Check if the dpad already selected something and set the respective latch as false
-                        if (dPadLatchUp)
-                        {
-                            dPadLatchUp = false;
-                        }
-
                         runningTime = TimeSpan.Zero;
                         selectSound.Play(0.15f, 0, 0);
                     }
-                    else
+
+                    // A D-pad release is used up whether or not the list end let the highlight
+                    // move, so set the respective latch as false
+                    if (dPadLatchUp)
                     {
                         dPadLatchUp = false;
                     }
