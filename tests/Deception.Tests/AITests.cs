@@ -38,7 +38,9 @@ namespace Deception.Tests
                     game.Step();
                 }
                 Assert.True(crystal.IsDead);
-                Assert.InRange(Vector2.Distance(computer.GetPosition(), crystal.Position), 0, 50);
+                // The computer took it: touching boxes put the centres within half the player's
+                // diagonal (64 wide) and half the crystal's (32 wide).
+                Assert.InRange(Vector2.Distance(computer.GetPosition(), crystal.Position), 0, 68);
             }
         }
 
