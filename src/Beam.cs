@@ -55,7 +55,7 @@ namespace Deception
 
             if (oreRotation < 0)
             {
-                oreRotation += 2 * (float)Math.PI;
+                oreRotation += MathHelper.TwoPi;
             }
 
             // minAngle is larger than maxAngle when the span crosses 0/2pi, so the angle must pass

@@ -114,8 +114,8 @@ namespace Deception
         protected override void Initialize()
         {
             // for the xbox
-            graphics.PreferredBackBufferWidth = 1280;
-            graphics.PreferredBackBufferHeight = 720;
+            graphics.PreferredBackBufferWidth = GAME_SCREEN_WIDTH;
+            graphics.PreferredBackBufferHeight = GAME_SCREEN_HEIGHT;
             graphics.IsFullScreen = false;
             graphics.ApplyChanges();
 

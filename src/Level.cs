@@ -411,10 +411,10 @@ namespace Deception
         {
             for (int i = 0; i < this.allSprites.Count; i++)
             {
-                // The tier is recognised by PointValue 20, not by type. Any other sprite class
-                // worth 20 would make the cast throw InvalidCastException. The first match in list
+                // The tier is recognised by PointValue, not by type. Any other sprite class worth
+                // as much would make the cast throw InvalidCastException. The first match in list
                 // order is returned.
-                if (this.allSprites[i].LevelBin == bin && this.allSprites[i].PointValue == 20 && this.allSprites[i].SetByPlayer != index)
+                if (this.allSprites[i].LevelBin == bin && this.allSprites[i].PointValue == LargeSprite.POINT_VALUE && this.allSprites[i].SetByPlayer != index)
                 {
                     return (LargeSprite)(this.allSprites[i]);
                 }
@@ -433,8 +433,8 @@ namespace Deception
         {
             for (int i = 0; i < this.allSprites.Count; i++)
             {
-                // Same rule with PointValue 5 for the medium tier.
-                if (this.allSprites[i].LevelBin == bin && this.allSprites[i].PointValue == 5 && this.allSprites[i].SetByPlayer != index)
+                // Same rule with the medium tier's PointValue.
+                if (this.allSprites[i].LevelBin == bin && this.allSprites[i].PointValue == MediumSprite.POINT_VALUE && this.allSprites[i].SetByPlayer != index)
                 {
                     return (MediumSprite)(this.allSprites[i]);
                 }

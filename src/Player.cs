@@ -438,7 +438,7 @@ namespace Deception
             LargeSprite newLarge = new LargeSprite(level, x, y);
             // A decoy costs three times its point value. The comparison is strict, so the player
             // must hold more than the cost, and nothing happens otherwise.
-            int pointLoss = newLarge.PointValue * 3;
+            int pointLoss = newLarge.PointValue * Sprite.COST_MULTIPLER;
 
             if (pointLoss < PointsAvailable)
             {
@@ -473,7 +473,7 @@ namespace Deception
             MediumSprite newMedium = new MediumSprite(level, x, y);
             // Same cost rule as the large decoy: three times the point value, with strictly more
             // points required.
-            int pointLoss = newMedium.PointValue * 3;
+            int pointLoss = newMedium.PointValue * Sprite.COST_MULTIPLER;
 
             if (pointLoss < PointsAvailable)
             {
@@ -869,16 +869,16 @@ namespace Deception
             {
                 // Random.Next(n) returns 0 to n-1 and returns 0 when n is 0. For a loss of 47,
                 // this gives 0 or 1 large sprites of 20 points each.
-                numLarge = level.getRandom().Next(lossValue / 20);
-                lossValue -= numLarge * 20;
+                numLarge = level.getRandom().Next(lossValue / LargeSprite.POINT_VALUE);
+                lossValue -= numLarge * LargeSprite.POINT_VALUE;
             }
 
             if (lossValue > 0)
             {
                 // Continuing the example, a remainder of 27 gives 0 to 4 medium sprites of 5
                 // points each.
-                numMedium = level.getRandom().Next(lossValue / 5);
-                lossValue -= numMedium * 5;
+                numMedium = level.getRandom().Next(lossValue / MediumSprite.POINT_VALUE);
+                lossValue -= numMedium * MediumSprite.POINT_VALUE;
             }
 
             if (lossValue > 0)

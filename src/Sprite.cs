@@ -89,8 +89,7 @@ namespace Deception
     {
         #region Static Variables
         /// <summary>
-        /// The reason these constants exist is not borne out here; MediumSprite sets its own
-        /// values.
+        /// A decoy costs this many times its point value.
         /// </summary>
         public const int COST_MULTIPLER = 3;
         private const float SCALE_FACTOR = 2f;
