@@ -282,7 +282,7 @@ namespace Deception
                 myScoreNow = PointsAvailable;
                 int humanPerformance = myScoreNow - opponentScoreNow;
                 // The score gap is scaled by 100 and clamped to -1 to 1. A lead of 50 gives 0.5.
-                double normalValue = (double)humanPerformance / (double)scoreNormalization;
+                double normalValue = (double)humanPerformance / scoreNormalization;
 
                 if (normalValue < -1.0)
                 {

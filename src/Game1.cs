@@ -220,7 +220,7 @@ namespace Deception
         protected override void Update(GameTime gameTime)
         {
             // Converts total game time in milliseconds to seconds; 2500 ms gives 2.5.
-            double currentTime = (double)gameTime.TotalGameTime.TotalMilliseconds / 1000.0;
+            double currentTime = gameTime.TotalGameTime.TotalMilliseconds / 1000.0;
 
             //gets the input from all four controllers
             GamePadState p1 = GamePad.GetState(PlayerIndex.One);

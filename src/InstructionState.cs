@@ -213,8 +213,8 @@ namespace Deception
                     new Rectangle(
                         (int)playerOneReadyLocation.X,
                         (int)playerOneReadyLocation.Y,
-                        (int)playerOneReadyOverlay.Width,
-                        (int)playerOneReadyOverlay.Height
+                        playerOneReadyOverlay.Width,
+                        playerOneReadyOverlay.Height
                         );
                 spriteBatch.Draw(playerOneReadyOverlay, readyRect, Color.White);
             }
@@ -227,8 +227,8 @@ namespace Deception
                     new Rectangle(
                         (int)playerTwoReadyLocation.X,
                         (int)playerTwoReadyLocation.Y,
-                        (int)playerTwoReadyOverlay.Width,
-                        (int)playerTwoReadyOverlay.Height
+                        playerTwoReadyOverlay.Width,
+                        playerTwoReadyOverlay.Height
                         );
                 spriteBatch.Draw(playerTwoReadyOverlay, readyRect, Color.White);
             }
