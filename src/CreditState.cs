@@ -73,8 +73,7 @@ namespace Deception
         public void Update(GameTime gameTime)
         {
 
-            GamePadState playerOneGamePadState = GamePad.GetState(playerOneControllerIndex);
-            GamePadButtons playerOneButtons = playerOneGamePadState.Buttons;
+            GamePadButtons playerOneButtons = GamePad.GetState(playerOneControllerIndex).Buttons;
 
             // The latch stops player one's held button from re-arming every frame.
             if (playerOneButtons.A == ButtonState.Pressed && !buttonALatch)
@@ -84,8 +83,7 @@ namespace Deception
             }
             else
             {
-                GamePadState playerTwoGamePadState = GamePad.GetState(playerTwoControllerIndex);
-                GamePadButtons playerTwoButtons = playerTwoGamePadState.Buttons;
+                GamePadButtons playerTwoButtons = GamePad.GetState(playerTwoControllerIndex).Buttons;
 
                 // Player two is checked only once the latch is already set, and never when player
                 // two is an AI. A press here clears the latch, so the next release from player
@@ -100,8 +98,7 @@ namespace Deception
 
             // activeController starts as PlayerIndex.One, the enum default, until a press picks a
             // pad, so this is the pad watched for the release.
-            GamePadState currentActiveGamePadState = GamePad.GetState(activeController);
-            GamePadButtons currentActiveButtons = currentActiveGamePadState.Buttons;
+            GamePadButtons currentActiveButtons = GamePad.GetState(activeController).Buttons;
 
             // The game ends on release, not on press. A must go down and then come up while the
             // latch is set, so holding A does nothing.

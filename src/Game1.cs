@@ -556,9 +556,7 @@ namespace Deception
             Vector2 timeRemainingLocation = new Vector2((titleSafeArea.Width - hudFont.MeasureString(timeRemaining).X) / 2 + diff, titleSafeArea.Y);
             Vector2 playerOneScoreLoc = new Vector2(titleSafeArea.Width / 4f - offset + diff, titleSafeArea.Y);
             Vector2 playerTwoScoreLoc = new Vector2(titleSafeArea.Width * (3f / 4f) - offset + diff, titleSafeArea.Y);
-            Color color;
-
-            color = Color.Yellow;
+            Color color = Color.Yellow;
             DrawShadowedString(hudFont, timeRemaining, timeRemainingLocation, color);
             DrawShadowedString(hudFont, playerOneScore, playerOneScoreLoc, color);
             DrawShadowedString(hudFont, playerTwoScore, playerTwoScoreLoc, color);

@@ -60,8 +60,7 @@ namespace Deception
         #region Collision Rect
         protected override Rectangle createBoundingRect(Vector2 pos, Rectangle imageBox)
         {
-            Rectangle collisionBox;
-            collisionBox = new Rectangle();
+            Rectangle collisionBox = new Rectangle();
 
             // Shifts from the sprite's centre to its top-left; the box is then the whole image,
             // so a 64x64 frame at (100,100) gives (68,68, 64x64).

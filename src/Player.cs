@@ -251,9 +251,8 @@ namespace Deception
             spriteOrigin = new Vector2();
             spriteOrigin.X = mpos.X - animationPlayer.Animation.FrameWidth / 2;
             spriteOrigin.Y = mpos.Y - animationPlayer.Animation.FrameHeight / 2;
-            Rectangle localRect = new Rectangle((int)spriteOrigin.X, (int)spriteOrigin.Y,
+            return new Rectangle((int)spriteOrigin.X, (int)spriteOrigin.Y,
                 animationPlayer.Animation.FrameWidth, animationPlayer.Animation.FrameHeight);
-            return localRect;
         }
 
         /// <summary>
@@ -609,15 +608,13 @@ namespace Deception
         /// <returns></returns>
         protected bool hittingWallX(Vector2 posUpdate)
         {
-            bool atWall = false;
             Rectangle rect = getCheckXRect(posUpdate);
             // Returns on the first intersecting wall.
             foreach (Rectangle wallRect in level.Walls)
             {
                 if (rect.Intersects(wallRect))
                 {
-                    atWall = true;
-                    return atWall;
+                    return true;
                 }
             }
             return false;
@@ -630,14 +627,12 @@ namespace Deception
         /// <returns></returns>
         protected bool hittingWallY(Vector2 posUpdate)
         {
-            bool atWall = false;
             Rectangle rect = getCheckYRect(posUpdate);
             foreach (Rectangle wallRect in level.Walls)
             {
                 if (rect.Intersects(wallRect))
                 {
-                    atWall = true;
-                    return atWall;
+                    return true;
                 }
             }
             return false;
@@ -645,7 +640,6 @@ namespace Deception
 
         private bool hittingPortalX(Vector2 posUpdate)
         {
-            bool atPortal = false;
             Rectangle rect = getCheckXRect(posUpdate);
             foreach (Level.PortalPair portalPair in level.Portals)
             {
@@ -662,8 +656,7 @@ namespace Deception
                         handleTeleport(portalPair.A, portalPair.B, true, false);
                         isTeleporting = true;
                     }
-                    atPortal = true;
-                    return atPortal;
+                    return true;
                 }
                 else if (rect.Intersects(portalPair.B) && isOffScreen())
                 {
@@ -672,8 +665,7 @@ namespace Deception
                         handleTeleport(portalPair.B, portalPair.A, true, false);
                         isTeleporting = true;
                     }
-                    atPortal = true;
-                    return atPortal;
+                    return true;
 
                 }
             }
@@ -681,7 +673,6 @@ namespace Deception
         }
         private bool hittingPortalY(Vector2 posUpdate)
         {
-            bool atPortal = false;
             Rectangle rect = getCheckYRect(posUpdate);
             foreach (Level.PortalPair portalPair in level.Portals)
             {
@@ -692,8 +683,7 @@ namespace Deception
                         handleTeleport(portalPair.A, portalPair.B, false, true);
                         isTeleporting = true;
                     }
-                    atPortal = true;
-                    return atPortal;
+                    return true;
                 }
                 else if (rect.Intersects(portalPair.B) && isOffScreen())
                 {
@@ -702,8 +692,7 @@ namespace Deception
                         handleTeleport(portalPair.B, portalPair.A, false, true);
                         isTeleporting = true;
                     }
-                    atPortal = true;
-                    return atPortal;
+                    return true;
                 }
             }
             return false;
