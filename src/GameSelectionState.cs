@@ -283,8 +283,7 @@ namespace Deception
             if (turnUpOpacity)
             {
                 // The alpha is a byte; the check runs before the step, so the value can pass the
-                // limit by up to one step (128 is hit exactly from 0 in steps of 5 only by luck of
-                // the numbers).
+                // limit by up to one step: in steps of 5 from 0 it peaks at 130.
                 if (selectionOpacityColor.A >= selectionOpacityLimit)
                     turnUpOpacity = false;
                 else
